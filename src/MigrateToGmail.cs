@@ -8,7 +8,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Aspose.Email;
 using Aspose.Email.Clients.Imap;
-using MetroFramework.Components;
 using Aspose.Email.Storage.Pst;
 using System.Text;
 

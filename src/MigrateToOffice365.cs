@@ -14,7 +14,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
-using UserAccountControl;
 using Contact = Microsoft.Exchange.WebServices.Data.Contact;
 using ExtendedPropertyDefinition = Microsoft.Exchange.WebServices.Data.ExtendedPropertyDefinition;
 using Folder = Microsoft.Exchange.WebServices.Data.Folder;

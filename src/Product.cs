@@ -1,0 +1,9 @@
+namespace ElroVel
+{
+    /// <summary>
+    /// The product the windows run as; the windows only hold it.
+    /// </summary>
+    public class Product
+    {
+    }
+}
