@@ -237,7 +237,7 @@ namespace ElroVel
                 {
                     if (!string.IsNullOrEmpty(s))
                     {
-                        sourcePath = Path.Combine(sourcePath, s);
+                        sourcePath = Path.Combine(sourcePath, s).Replace(Path.DirectorySeparatorChar, '\\');
                     }
                 }
             }

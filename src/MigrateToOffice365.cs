@@ -437,6 +437,7 @@ namespace ElroVel
                             FolderList = sofList.FolderList;
                             DestinationStoreName = sofList.FileName;
                             CurrentSource = sofList;
+                            currentmailbox = sofList.Mailbox;
                             if (FolderList != null)
                             {
                                 if (this.buttonMigration.InvokeRequired)
