@@ -62,12 +62,7 @@ namespace Aspose.Email
                     }
                     content = new MemoryStream(message, 0, read);
                 }
-                MimeMessage parsed = MimeMessage.Load(parserOptions, content);
-                if (parsed.Headers.Count == 0)
-                {
-                    throw new FormatException("The file holds no message headers: " + path);
-                }
-                return new MailMessage(parsed);
+                return new MailMessage(MimeMessage.Load(parserOptions, content));
             }
         }
     }
