@@ -244,12 +244,12 @@ namespace ElroVel
             return sourcePath;
         }
         /// <summary>
-        /// Searches all subfolders. The suffix test is case-sensitive, so ".EML" files are not
-        /// picked up.
+        /// Lists only the folder's own files. The suffix test ignores case, so ".EML" files are
+        /// picked up too.
         /// </summary>
         private static string[] GetFiles(string path)
         {
-            return Directory.GetFiles(path, "*.*", SearchOption.AllDirectories).Where(s => s.EndsWith(".eml") || s.EndsWith(".emlx")).ToArray();
+            return Directory.GetFiles(path, "*.*", SearchOption.TopDirectoryOnly).Where(s => s.EndsWith(".eml", StringComparison.OrdinalIgnoreCase) || s.EndsWith(".emlx", StringComparison.OrdinalIgnoreCase)).ToArray();
         }
         /// <summary>
         /// Best-effort delete. Failures on single files or folders are ignored, and true is still

@@ -403,8 +403,9 @@ namespace ElroVel
         }
         static string[] GetFiles(string path)
         {
-            // The extension check is case-sensitive, so ".EML" files are not picked up.
-            return Directory.GetFiles(path, "*.*", SearchOption.AllDirectories).Where(s => s.EndsWith(".eml") || s.EndsWith(".emlx")).ToArray();
+            // Only the folder's own files are listed. The extension check ignores case, so ".EML"
+            // files are picked up too.
+            return Directory.GetFiles(path, "*.*", SearchOption.TopDirectoryOnly).Where(s => s.EndsWith(".eml", StringComparison.OrdinalIgnoreCase) || s.EndsWith(".emlx", StringComparison.OrdinalIgnoreCase)).ToArray();
         }
         /// <summary>
         /// This runs on a BackgroundWorker thread. Every control update goes through Invoke when
@@ -475,8 +476,8 @@ namespace ElroVel
 
                                                     try
                                                     {
-                                                        // GetFiles searches all subdirectories, so a
-                                                        // folder's count includes files in folders below it.
+                                                        // GetFiles lists only this folder's own files; the
+                                                        // folders below it have entries of their own.
                                                         arrFiles = GetFiles(folderItem.DirectoryPath);
                                                         counter = arrFiles.Length;
                                                     }
