@@ -1689,7 +1689,17 @@ namespace ElroVel
 
         private void button15_Click(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start("https://www.vendor.example/setting/disable-ews-throttling-in-exchange-online.html");
+            string page = "https://www.vendor.example/setting/disable-ews-throttling-in-exchange-online.html";
+            try
+            {
+                System.Diagnostics.Process.Start(page);
+            }
+            catch (Win32Exception)
+            {
+                // Mono's shell execution finds no handler for a URL; xdg-open hands it to the
+                // system's browser.
+                System.Diagnostics.Process.Start("xdg-open", page);
+            }
         }
         /// <summary>
         /// This is a forced refresh from the refresh button. Unlike the overload below, it does not
