@@ -40,7 +40,7 @@ namespace ElroVel
                     Console.WriteLine(deviceCode.Message);
                     return System.Threading.Tasks.Task.CompletedTask;
                 })
-                .ExecuteAsync();
+                .ExecuteAsync().ConfigureAwait(false);
             return parameters.Record(result);
         }
 
@@ -52,7 +52,7 @@ namespace ElroVel
             AuthenticationResult refreshed = await parameters.Application()
                 .AcquireTokenSilent(Scopes, result.Account)
                 .WithForceRefresh(true)
-                .ExecuteAsync();
+                .ExecuteAsync().ConfigureAwait(false);
             return parameters.Record(refreshed);
         }
 

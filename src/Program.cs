@@ -15,7 +15,7 @@ namespace ElroVel
     ///   office365 --url URL --mfa --client-id ID --tenant-id ID [--sign-in local --user ADDRESS] SOURCE...
     ///   gmail --host HOST --port PORT --user ADDRESS --password PW SOURCE...
     /// </summary>
-    static class Program
+    public static class Program
     {
         [STAThread]
         static void Main(string[] args)
@@ -50,6 +50,11 @@ namespace ElroVel
             List<sourceFileList> sourceFileListData = sources.Select(s => CreateSource(s, treeView)).ToList();
             string tempPath = Path.Combine(Path.GetTempPath(), "ElroVel");
             Directory.CreateDirectory(tempPath);
+            List<string> mailboxes = new List<string> { user };
+            if (options.TryGetValue("--mailboxes", out string others))
+            {
+                mailboxes.AddRange(others.Split(',').Where(m => m != user));
+            }
 
             if (args[0] == "gmail")
             {
@@ -60,7 +65,7 @@ namespace ElroVel
                     SoftwareAs = "Demo",
                     pd = new Product(),
                     defaultusername = user,
-                    MailBoxList = new List<string> { user },
+                    MailBoxList = mailboxes,
                     tempPath = WindowsPath(tempPath),
                     treeView = treeView,
                     sourceFileListData = sourceFileListData
@@ -77,18 +82,13 @@ namespace ElroVel
                     access.HttpClientFactory = new SignInService(user);
                 }
                 access.authResult = access.GetAccessToken(access).Result;
-                user = access.currentmailbox;
+                mailboxes[0] = user = access.currentmailbox;
                 service.Credentials = new OAuthCredentials(access.authResult.AccessToken);
                 service.HttpHeaders.Add("X-AnchorMailbox", user);
             }
             else
             {
                 service.Credentials = new WebCredentials(user, password);
-            }
-            List<string> mailboxes = new List<string> { user };
-            if (options.TryGetValue("--mailboxes", out string others))
-            {
-                mailboxes.AddRange(others.Split(',').Where(m => m != user));
             }
             return new MigrateToOffice365
             {

@@ -94,7 +94,9 @@ namespace Aspose.Email.Mapi
 
         public void Save(string path, SaveOptions options)
         {
-            message.WriteTo(path);
+            FormatOptions format = FormatOptions.Default.Clone();
+            format.NewLineFormat = NewLineFormat.Dos;
+            message.WriteTo(format, path);
         }
 
         /// <summary>
