@@ -61,6 +61,8 @@ namespace ElroVel.Tests
                 });
                 window.ImportNow();
                 Assert.All(window.Rows("objectListView1"), r => Assert.Equal("Cancel", r[2]));
+                window.Click("buttonCancel");
+                Window.WaitFor(() => window.Form.IsDisposed);
             }
             Assert.Single(Imap.Subjects(first + "/Inbox"));
             Assert.Null(Imap.Subjects(second));

@@ -106,6 +106,8 @@ namespace ElroVel.Tests
                 });
                 window.ImportNow();
                 Assert.All(window.Rows("objectListView1"), r => Assert.Equal("Cancel", r[2]));
+                window.Click("buttonCancel");
+                Window.WaitFor(() => window.Form.IsDisposed);
             }
             Assert.Single(Messages(Mailbox("admin@contoso.test", "first/Inbox")));
             Assert.False(Directory.Exists(Mailbox("admin@contoso.test", "second")));
