@@ -21,7 +21,10 @@ start)
   ;;
 stop)
   dir=$(realpath -m "$2")
-  [ -f "$dir/run/master.pid" ] && kill "$(cat "$dir/run/master.pid")"
+  [ -f "$dir/run/master.pid" ] || exit 0
+  pid=$(cat "$dir/run/master.pid")
+  kill "$pid" 2>/dev/null || exit 0
+  while kill -0 "$pid" 2>/dev/null; do sleep 0.1; done
   ;;
 *)
   echo "usage: $0 start PORT USER PASSWORD DIR | stop DIR" >&2
