@@ -52,13 +52,7 @@ namespace ElroVel.Tests
             sources.Message(second + "/Inbox", "m.eml", "second");
             using (Window window = new Window(Imap.Args(sources.Folder(first), sources.Folder(second))))
             {
-                window.Do(() => window.Get<Label>("toolStripStatusL1").TextChanged += (sender, e) =>
-                {
-                    if (window.Text("toolStripStatusL1").StartsWith("Saving Message 1/"))
-                    {
-                        window.Get<Button>("buttonCancel").PerformClick();
-                    }
-                });
+                window.CancelOnceTheFirstMessageIsSaved();
                 window.ImportNow();
                 Assert.All(window.Rows("objectListView1"), r => Assert.Equal("Cancel", r[2]));
                 window.Click("buttonCancel");

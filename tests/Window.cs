@@ -90,6 +90,20 @@ namespace ElroVel.Tests
             WaitFor(() => Text("buttonMigration") == "Completed" && Text("buttonCancel") == "Exit");
         }
 
+        /// <summary>
+        /// Clicks Cancel as soon as the status line reports the first saved message.
+        /// </summary>
+        public void CancelOnceTheFirstMessageIsSaved()
+        {
+            Do(() => Get<Label>("toolStripStatusL1").TextChanged += (sender, e) =>
+            {
+                if (Text("toolStripStatusL1").StartsWith("Saving Message 1/"))
+                {
+                    Get<Button>("buttonCancel").PerformClick();
+                }
+            });
+        }
+
         public static void WaitFor(Func<bool> condition)
         {
             DateTime end = DateTime.Now.AddSeconds(60);
