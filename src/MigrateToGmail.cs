@@ -448,11 +448,9 @@ namespace ElroVel
                                                                         {
                                                                             try
                                                                             {
-                                                                                // Appends in ImportMailItems go to the client's
-                                                                                // current folder, not to CurrentFolder. This select
-                                                                                // is what routes messages here. If it throws, the
-                                                                                // error is only logged and appends go to whichever
-                                                                                // folder was selected before.
+                                                                                // Appends in ImportMailItems name CurrentFolder, so
+                                                                                // if this select throws, the error is only logged
+                                                                                // and the messages still go to CurrentFolder.
                                                                                 imapclientservices.SelectFolder(CurrentFolder.Name);
                                                                                 imapclientservices.SubscribeFolder(imapclientservices.CurrentFolder.Name);
                                                                             }
@@ -468,9 +466,9 @@ namespace ElroVel
                                                                             {
 
                                                                                 // i is the file's 1-based position in the folder. It
-                                                                                // also counts files that fail to load, so
-                                                                                // saved_message_count shows the position reached,
-                                                                                // not the number actually appended.
+                                                                                // also counts files that fail to load, but
+                                                                                // saved_message_count counts only the messages
+                                                                                // actually appended.
                                                                                 int i = ++pb;
                                                                                 c = c + 1;
                                                                                 // The demo limit applies per folder: at most 30
@@ -497,7 +495,7 @@ namespace ElroVel
                                                                                                     {
                                                                                                         ImportMailItems(message);
                                                                                                     }
-                                                                                                    tempLog.saved_message_count = i;
+                                                                                                    tempLog.saved_message_count++;
 
                                                                                                     if (buttonMigration.InvokeRequired)
                                                                                                     {
@@ -580,24 +578,24 @@ namespace ElroVel
                             objectListView1.RefreshObject(sofList);
                         }
                     }
-                    // This runs after the loop even when cancelled, so the final text reads as
-                    // completed in both cases. Afterwards the button text is "Completed", so the
-                    // next click closes the form.
+                    // This runs after the loop even when cancelled, so the final texts tell the
+                    // two cases apart. Afterwards the button text is no longer "Import Now", so
+                    // the next click closes the form.
                     if (buttonMigration.InvokeRequired)
                     {
                         buttonMigration.Invoke((MethodInvoker)(() => {
                             buttonMigration.Enabled = true;
                             progressBar1.Value = 0;
-                            buttonMigration.Text = "Completed";
-                            toolStripStatusL1.Text = "Saving process has been completed successfully";
+                            buttonMigration.Text = cancel_process ? "Cancelled" : "Completed";
+                            toolStripStatusL1.Text = cancel_process ? "Saving process has been cancelled" : "Saving process has been completed successfully";
                         }));
                     }
                     else
                     {
                         buttonMigration.Enabled = true;
                         progressBar1.Value = 0;
-                        buttonMigration.Text = "Completed";
-                        toolStripStatusL1.Text = "Saving process has been completed successfully";
+                        buttonMigration.Text = cancel_process ? "Cancelled" : "Completed";
+                        toolStripStatusL1.Text = cancel_process ? "Saving process has been cancelled" : "Saving process has been completed successfully";
                     }
                 }
                 catch { }
@@ -669,6 +667,9 @@ namespace ElroVel
                                     retry = true;
                                     break;
                                 }
+                                // Any other failure still ends the level, so the next one is built
+                                // under it; the last check below finds whether the folder exists.
+                                buildPath += imapclientservices.Delimiter;
                             }
                         }
                     }
@@ -767,8 +768,8 @@ namespace ElroVel
         }
         /// <summary>
         /// Writes the message to a temporary .eml file under tempPath, then appends that file to
-        /// the client's current folder. The file is deleted only after a successful append. On
-        /// failure it stays on disk and the error is swallowed.
+        /// CurrentFolder. The file is deleted after the append, whether it succeeds or fails. A
+        /// failure is logged and passed on, so the caller does not count the message as saved.
         /// </summary>
         private void ImportMailItems(Aspose.Email.Mapi.MapiMessage message)
         {
@@ -781,16 +782,17 @@ namespace ElroVel
                 try
                 {
                     //append massage to folder
-                    imapclientservices.AppendMessage(imapclientservices.CurrentFolder.Name, fileName);
-                    File.Delete(fileName);
+                    imapclientservices.AppendMessage(CurrentFolder.Name, fileName);
                 }
-                catch (Exception)
+                finally
                 {
+                    File.Delete(fileName);
                 }
             }
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
+                throw;
             }
         }
         /// <summary>

@@ -592,13 +592,11 @@ namespace ElroVel
                                                                                             if (exservices != null && CurrentFolder != null)
                                                                                             {
                                                                                                 ImportMailItems(CurrentFolder.Id, message);
+
+                                                                                                // This counts confirmed uploads only:
+                                                                                                // ImportMailItems throws when a save fails.
+                                                                                                tempLog.saved_message_count++;
                                                                                             }
-
-
-                                                                                            // This counts messages processed, not confirmed
-                                                                                            // uploads. ImportMailItems catches save errors
-                                                                                            // itself.
-                                                                                            tempLog.saved_message_count = i;
                                                                                             if (this.buttonMigration.InvokeRequired)
                                                                                                 this.buttonMigration.Invoke(new MethodInvoker(() => { 
                                                                                             progressBar1.Value = i;
@@ -684,15 +682,15 @@ namespace ElroVel
                         progressBar1.Value = 0;
                         // Once the text is no longer "Import Now", the next click on this button
                         // closes the form instead of starting another run.
-                        buttonMigration.Text = "Completed";
-                        toolStripStatusL1.Text = "Saving process has been completed successfully";
+                        buttonMigration.Text = cancel_process ? "Cancelled" : "Completed";
+                        toolStripStatusL1.Text = cancel_process ? "Saving process has been cancelled" : "Saving process has been completed successfully";
                     }));
                     else
                     {
                         this.buttonMigration.Enabled = true;
                         progressBar1.Value = 0;
-                        buttonMigration.Text = "Completed";
-                        toolStripStatusL1.Text = "Saving process has been completed successfully";
+                        buttonMigration.Text = cancel_process ? "Cancelled" : "Completed";
+                        toolStripStatusL1.Text = cancel_process ? "Saving process has been cancelled" : "Saving process has been completed successfully";
                     }
                 }
                 catch { }
@@ -743,11 +741,11 @@ namespace ElroVel
                 }
                 
 
-                if (folderPath.ToLower().Contains("contact"))
+                if (folderNames.Any(n => n.ToLower().TrimEnd('s') == "contact"))
                 {
                     isContactExists = true;
                 }
-                else if (folderPath.ToLower().Contains("calendar"))
+                else if (folderNames.Any(n => n.ToLower().TrimEnd('s') == "calendar"))
                 {
                     isCalendarexists = true;
                 }
@@ -768,11 +766,11 @@ namespace ElroVel
                     ParentFolderID = rootfolder.Id;
                 }
                 
-                // Any path that contains "contact", "calendar" or "task" anywhere is sent to the
+                // Any path with a level named Contact(s), Calendar(s) or Task(s) is sent to the
                 // mailbox's well-known folder of that kind. The rest of the path is ignored. The
-                // tests run in this order, so a path containing both "contact" and "task" goes to
-                // Contacts.
-                if (folderPath.ToLower().Contains("contact"))
+                // tests run in this order, so a path naming both a contact and a task level goes
+                // to Contacts.
+                if (folderNames.Any(n => n.ToLower().TrimEnd('s') == "contact"))
                 {
                     if (!string.IsNullOrEmpty(currentmailbox))
                     {
@@ -784,7 +782,7 @@ namespace ElroVel
                     rootfolder = Folder.Bind(exservices, WellKnownFolderName.Contacts);
                     return rootfolder;
                 }
-                else if (folderPath.ToLower().Contains("calendar"))
+                else if (folderNames.Any(n => n.ToLower().TrimEnd('s') == "calendar"))
                 {
 
 
@@ -798,7 +796,7 @@ namespace ElroVel
                     rootfolder = Folder.Bind(exservices, WellKnownFolderName.Calendar);
                     return rootfolder;
                 }
-                else if (folderPath.ToLower().Contains("task"))
+                else if (folderNames.Any(n => n.ToLower().TrimEnd('s') == "task"))
                 {
                     if (!string.IsNullOrEmpty(currentmailbox))
                     {
@@ -906,7 +904,7 @@ namespace ElroVel
                             catch (Exception ce)
                             {
                                 Console.WriteLine(ce.Message);
-
+                                return null;
                             }
                         }
                     }
@@ -1005,8 +1003,7 @@ namespace ElroVel
             try
             {
                 // Each message gets its own temp file name, so concurrent or leftover files do not
-                // collide. The file is deleted only after a successful save; after a failed save
-                // it stays in tempPath.
+                // collide. The file is deleted after the save, whether it succeeds or fails.
                 string destinationPath = tempPath + "\\temp" + GetFormNumber() + ".eml";
                 message.Save(destinationPath, SaveOptions.DefaultEml);
                 EmailMessage emailMessage = new EmailMessage(exservices);
@@ -1041,17 +1038,20 @@ namespace ElroVel
                 try
                 {
                     emailMessage.Save(folder);
-                    File.Delete(destinationPath);
                 }
-                catch (Exception)
+                finally
                 {
+                    File.Delete(destinationPath);
                 }
 
                 emailMessage = null;
             }
             catch (Exception ex)
             {
+                // The error is shown, then passed on so that the caller does not count the
+                // message as saved.
                 MessageBox.Show(ex.Message);
+                throw;
             }
         }
         public string GetFormNumber()
@@ -1129,7 +1129,7 @@ namespace ElroVel
                         string title = mContact.ProfessionalInfo.Title;
                         if (!string.IsNullOrEmpty(title))
                         {
-                            contact.Surname = title;
+                            contact.JobTitle = title;
                         }
                         string assist = mContact.ProfessionalInfo.Assistant;
                         if (!string.IsNullOrEmpty(assist))

@@ -382,6 +382,7 @@ namespace Microsoft.Exchange.WebServices.Data
         public string Manager { get; set; }
         public string OfficeLocation { get; set; }
         public string Profession { get; set; }
+        public string JobTitle { get; set; }
         public string AssistantName { get; set; }
         public string BusinessHomePage { get; set; }
         public string SpouseName { get; set; }

@@ -34,11 +34,36 @@ namespace ElroVel.Tests
                     .Single(f => f.DirectoryPath.EndsWith("Skipped")).TreeNode.Checked = false);
                 window.ImportNow();
                 Assert.Equal("Completed", window.Rows("objectListView1")[0][2]);
-                Assert.Contains(new[] { "\\Inbox", "3", "3" }, window.Rows("fastObjectListView1"));
+                Assert.Contains(new[] { "\\Inbox", "3", "2" }, window.Rows("fastObjectListView1"));
             }
             Assert.Equal(new[] { "first", "second" }, Imap.Subjects(alice + "/Inbox"));
             Assert.Equal(new[] { "older" }, Imap.Subjects(alice + "/Inbox/Old"));
             Assert.Null(Imap.Subjects(alice + "/Skipped"));
+        }
+
+        [Fact]
+        public void AMessageThatTheServerFailsToAppendIsNotCounted()
+        {
+            string alice = Imap.Unique("alice");
+            for (int i = 0; i < 3; i++)
+            {
+                sources.Message(alice + "/Inbox", "m" + i + ".eml", "m" + i);
+            }
+            string temp = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ElroVel");
+            int tempFiles = System.IO.Directory.GetFiles(temp).Length;
+            using (Window window = new Window(Imap.Args(sources.Folder(alice))))
+            {
+                window.Do(() => window.Get<Label>("toolStripStatusL1").TextChanged += (sender, e) =>
+                {
+                    if (window.Text("toolStripStatusL1").StartsWith("Saving Message 1/"))
+                    {
+                        Imap.Delete(alice + "/Inbox");
+                    }
+                });
+                window.ImportNow();
+                Assert.Contains(new[] { "\\Inbox", "3", "1" }, window.Rows("fastObjectListView1"));
+            }
+            Assert.Equal(tempFiles, System.IO.Directory.GetFiles(temp).Length);
         }
 
         [Fact]
@@ -55,6 +80,8 @@ namespace ElroVel.Tests
                 window.CancelOnceTheFirstMessageIsSaved();
                 window.ImportNow();
                 Assert.All(window.Rows("objectListView1"), r => Assert.Equal("Cancel", r[2]));
+                Assert.Equal("Saving process has been cancelled", window.Text("toolStripStatusL1"));
+                Assert.Equal("Cancelled", window.Text("buttonMigration"));
                 window.Click("buttonCancel");
                 Window.WaitFor(() => window.Form.IsDisposed);
             }

@@ -42,6 +42,19 @@ namespace ElroVel.Tests
             }
         }
 
+        /// <summary>
+        /// Deletes a folder as another client of the same account would.
+        /// </summary>
+        public static void Delete(string folder)
+        {
+            using (ImapClient client = new ImapClient())
+            {
+                client.Connect("127.0.0.1", int.Parse(Port), SecureSocketOptions.None);
+                client.Authenticate(User, Password);
+                client.GetFolder(folder).Delete();
+            }
+        }
+
         public static string Unique(string name)
         {
             return name + Guid.NewGuid().ToString("N").Substring(0, 8);

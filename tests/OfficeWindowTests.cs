@@ -71,6 +71,7 @@ namespace ElroVel.Tests
             sources.Message("user1/Inbox/Old", "b.eml", "older");
             sources.Message("user1/Calendar", "c.eml", "meeting");
             sources.Message("user1/Skipped", "d.eml", "not chosen");
+            sources.Message("user1/Taskforce", "e.eml", "plan");
             using (Window window = Open("user1"))
             {
                 window.Do(() => window.Get<List<sourceFileList>>("sourceFileListData")[0].FolderList
@@ -85,6 +86,32 @@ namespace ElroVel.Tests
             Assert.Single(Messages(Mailbox("admin@contoso.test", "user1/Inbox/Old")));
             Assert.Single(Messages(Mailbox("admin@contoso.test", "Calendar")));
             Assert.False(Directory.Exists(Mailbox("admin@contoso.test", "user1/Skipped")));
+            Assert.Single(Messages(Mailbox("admin@contoso.test", "user1/Taskforce")));
+            Assert.Empty(Messages(Mailbox("admin@contoso.test", "Tasks")));
+        }
+
+        [Fact]
+        public void AMessageThatTheServerFailsToSaveIsReportedAndNotCounted()
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                sources.Message("user1/Inbox", "m" + i + ".eml", "m" + i);
+            }
+            string temp = Path.Combine(Path.GetTempPath(), "ElroVel");
+            int tempFiles = Directory.GetFiles(temp).Length;
+            using (Window window = Open("user1"))
+            {
+                window.Do(() => window.Get<Label>("toolStripStatusL1").TextChanged += (sender, e) =>
+                {
+                    if (window.Text("toolStripStatusL1").StartsWith("Saving Message 1/"))
+                    {
+                        Directory.Delete(Mailbox("admin@contoso.test", "user1/Inbox"), true);
+                    }
+                });
+                Assert.Equal(2, window.ImportNow());
+                Assert.Contains(new[] { "\\Inbox", "3", "1" }, window.Rows("fastObjectListView1"));
+            }
+            Assert.Equal(tempFiles, Directory.GetFiles(temp).Length);
         }
 
         [Fact]
@@ -100,6 +127,8 @@ namespace ElroVel.Tests
                 window.CancelOnceTheFirstMessageIsSaved();
                 window.ImportNow();
                 Assert.All(window.Rows("objectListView1"), r => Assert.Equal("Cancel", r[2]));
+                Assert.Equal("Saving process has been cancelled", window.Text("toolStripStatusL1"));
+                Assert.Equal("Cancelled", window.Text("buttonMigration"));
                 window.Click("buttonCancel");
                 Window.WaitFor(() => window.Form.IsDisposed);
             }

@@ -84,10 +84,24 @@ namespace ElroVel.Tests
             });
         }
 
-        public void ImportNow()
+        /// <summary>
+        /// Clicks Import Now and waits for the run to end, closing each message box that it shows.
+        /// Returns how many it closed.
+        /// </summary>
+        public int ImportNow()
         {
+            int boxes = 0;
             Click("buttonMigration");
-            WaitFor(() => Text("buttonMigration") == "Completed" && Text("buttonCancel") == "Exit");
+            WaitFor(() =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray())
+                {
+                    box.Invoke((Action)box.Close);
+                    boxes++;
+                }
+                return Text("buttonMigration") != "Import Now" && Text("buttonCancel") == "Exit";
+            });
+            return boxes;
         }
 
         /// <summary>
