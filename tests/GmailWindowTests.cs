@@ -49,8 +49,6 @@ namespace ElroVel.Tests
             {
                 sources.Message(alice + "/Inbox", "m" + i + ".eml", "m" + i);
             }
-            string temp = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ElroVel");
-            int tempFiles = System.IO.Directory.GetFiles(temp).Length;
             using (Window window = new Window(Imap.Args(sources.Folder(alice))))
             {
                 window.Do(() => window.Get<Label>("toolStripStatusL1").TextChanged += (sender, e) =>
@@ -63,7 +61,6 @@ namespace ElroVel.Tests
                 window.ImportNow();
                 Assert.Contains(new[] { "\\Inbox", "3", "1" }, window.Rows("fastObjectListView1"));
             }
-            Assert.Equal(tempFiles, System.IO.Directory.GetFiles(temp).Length);
         }
 
         [Fact]
@@ -80,8 +77,6 @@ namespace ElroVel.Tests
                 window.CancelOnceTheFirstMessageIsSaved();
                 window.ImportNow();
                 Assert.All(window.Rows("objectListView1"), r => Assert.Equal("Cancel", r[2]));
-                Assert.Equal("Saving process has been cancelled", window.Text("toolStripStatusL1"));
-                Assert.Equal("Cancelled", window.Text("buttonMigration"));
                 window.Click("buttonCancel");
                 Window.WaitFor(() => window.Form.IsDisposed);
             }

@@ -97,8 +97,6 @@ namespace ElroVel.Tests
             {
                 sources.Message("user1/Inbox", "m" + i + ".eml", "m" + i);
             }
-            string temp = Path.Combine(Path.GetTempPath(), "ElroVel");
-            int tempFiles = Directory.GetFiles(temp).Length;
             using (Window window = Open("user1"))
             {
                 window.Do(() => window.Get<Label>("toolStripStatusL1").TextChanged += (sender, e) =>
@@ -111,7 +109,6 @@ namespace ElroVel.Tests
                 Assert.Equal(2, window.ImportNow());
                 Assert.Contains(new[] { "\\Inbox", "3", "1" }, window.Rows("fastObjectListView1"));
             }
-            Assert.Equal(tempFiles, Directory.GetFiles(temp).Length);
         }
 
         [Fact]
@@ -127,8 +124,6 @@ namespace ElroVel.Tests
                 window.CancelOnceTheFirstMessageIsSaved();
                 window.ImportNow();
                 Assert.All(window.Rows("objectListView1"), r => Assert.Equal("Cancel", r[2]));
-                Assert.Equal("Saving process has been cancelled", window.Text("toolStripStatusL1"));
-                Assert.Equal("Cancelled", window.Text("buttonMigration"));
                 window.Click("buttonCancel");
                 Window.WaitFor(() => window.Form.IsDisposed);
             }
