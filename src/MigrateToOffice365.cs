@@ -770,7 +770,7 @@ namespace ElroVel
                 // mailbox's well-known folder of that kind. The rest of the path is ignored. The
                 // tests run in this order, so a path naming both a contact and a task level goes
                 // to Contacts.
-                if (folderNames.Any(n => n.ToLower().TrimEnd('s') == "contact"))
+                if (isContactExists)
                 {
                     if (!string.IsNullOrEmpty(currentmailbox))
                     {
@@ -782,7 +782,7 @@ namespace ElroVel
                     rootfolder = Folder.Bind(exservices, WellKnownFolderName.Contacts);
                     return rootfolder;
                 }
-                else if (folderNames.Any(n => n.ToLower().TrimEnd('s') == "calendar"))
+                else if (isCalendarexists)
                 {
 
 

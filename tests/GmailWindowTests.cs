@@ -51,13 +51,7 @@ namespace ElroVel.Tests
             }
             using (Window window = new Window(Imap.Args(sources.Folder(alice))))
             {
-                window.Do(() => window.Get<Label>("toolStripStatusL1").TextChanged += (sender, e) =>
-                {
-                    if (window.Text("toolStripStatusL1").StartsWith("Saving Message 1/"))
-                    {
-                        Imap.Delete(alice + "/Inbox");
-                    }
-                });
+                window.OnceTheFirstMessageIsSaved(() => Imap.Delete(alice + "/Inbox"));
                 window.ImportNow();
                 Assert.Contains(new[] { "\\Inbox", "3", "1" }, window.Rows("fastObjectListView1"));
             }

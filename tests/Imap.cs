@@ -24,10 +24,8 @@ namespace ElroVel.Tests
         /// </summary>
         public static string[] Subjects(string folder)
         {
-            using (ImapClient client = new ImapClient())
+            using (ImapClient client = Connect())
             {
-                client.Connect("127.0.0.1", int.Parse(Port), SecureSocketOptions.None);
-                client.Authenticate(User, Password);
                 IMailFolder found;
                 try
                 {
@@ -47,12 +45,18 @@ namespace ElroVel.Tests
         /// </summary>
         public static void Delete(string folder)
         {
-            using (ImapClient client = new ImapClient())
+            using (ImapClient client = Connect())
             {
-                client.Connect("127.0.0.1", int.Parse(Port), SecureSocketOptions.None);
-                client.Authenticate(User, Password);
                 client.GetFolder(folder).Delete();
             }
+        }
+
+        static ImapClient Connect()
+        {
+            ImapClient client = new ImapClient();
+            client.Connect("127.0.0.1", int.Parse(Port), SecureSocketOptions.None);
+            client.Authenticate(User, Password);
+            return client;
         }
 
         public static string Unique(string name)

@@ -99,13 +99,7 @@ namespace ElroVel.Tests
             }
             using (Window window = Open("user1"))
             {
-                window.Do(() => window.Get<Label>("toolStripStatusL1").TextChanged += (sender, e) =>
-                {
-                    if (window.Text("toolStripStatusL1").StartsWith("Saving Message 1/"))
-                    {
-                        Directory.Delete(Mailbox("admin@contoso.test", "user1/Inbox"), true);
-                    }
-                });
+                window.OnceTheFirstMessageIsSaved(() => Directory.Delete(Mailbox("admin@contoso.test", "user1/Inbox"), true));
                 Assert.Equal(2, window.ImportNow());
                 Assert.Contains(new[] { "\\Inbox", "3", "1" }, window.Rows("fastObjectListView1"));
             }

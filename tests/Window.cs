@@ -105,17 +105,23 @@ namespace ElroVel.Tests
         }
 
         /// <summary>
-        /// Clicks Cancel as soon as the status line reports the first saved message.
+        /// Runs an action on the UI thread as soon as the status line reports the first saved
+        /// message.
         /// </summary>
-        public void CancelOnceTheFirstMessageIsSaved()
+        public void OnceTheFirstMessageIsSaved(Action action)
         {
             Do(() => Get<Label>("toolStripStatusL1").TextChanged += (sender, e) =>
             {
                 if (Text("toolStripStatusL1").StartsWith("Saving Message 1/"))
                 {
-                    Get<Button>("buttonCancel").PerformClick();
+                    action();
                 }
             });
+        }
+
+        public void CancelOnceTheFirstMessageIsSaved()
+        {
+            OnceTheFirstMessageIsSaved(() => Get<Button>("buttonCancel").PerformClick());
         }
 
         public static void WaitFor(Func<bool> condition)
