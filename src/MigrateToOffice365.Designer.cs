@@ -16,14 +16,14 @@ namespace ElroVel
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MigrateToOffice365));
-            this.objectListView1 = new Welbelix.FastObjectListView();
-            this.FilePath = new Welbelix.OLVColumn();
-            this.olvColumn2 = new Welbelix.OLVColumn();
-            this.olvColumn1 = new Welbelix.OLVColumn();
-            this.fastObjectListView1 = new Welbelix.FastObjectListView();
-            this.olvColumn3 = new Welbelix.OLVColumn();
-            this.olvColumn4 = new Welbelix.OLVColumn();
-            this.olvColumn5 = new Welbelix.OLVColumn();
+            this.objectListView1 = new BrightIdeasSoftware.FastObjectListView();
+            this.FilePath = new BrightIdeasSoftware.OLVColumn();
+            this.olvColumn2 = new BrightIdeasSoftware.OLVColumn();
+            this.olvColumn1 = new BrightIdeasSoftware.OLVColumn();
+            this.fastObjectListView1 = new BrightIdeasSoftware.FastObjectListView();
+            this.olvColumn3 = new BrightIdeasSoftware.OLVColumn();
+            this.olvColumn4 = new BrightIdeasSoftware.OLVColumn();
+            this.olvColumn5 = new BrightIdeasSoftware.OLVColumn();
             this.buttonCancel = new System.Windows.Forms.Button();
             this.buttonMigration = new System.Windows.Forms.Button();
             this.toolStripStatusL1 = new System.Windows.Forms.Label();
@@ -77,7 +77,7 @@ namespace ElroVel
             this.objectListView1.Location = new System.Drawing.Point(0, 0);
             this.objectListView1.Name = "objectListView1";
             this.objectListView1.RowHeight = 20;
-            this.objectListView1.SelectColumnsOnRightClickBehaviour = Welbelix.ObjectListView.ColumnSelectBehaviour.Submenu;
+            this.objectListView1.SelectColumnsOnRightClickBehaviour = BrightIdeasSoftware.ObjectListView.ColumnSelectBehaviour.Submenu;
             this.objectListView1.ShowGroups = false;
             this.objectListView1.ShowImagesOnSubItems = true;
             this.objectListView1.Size = new System.Drawing.Size(587, 96);
@@ -132,7 +132,7 @@ namespace ElroVel
             this.fastObjectListView1.IncludeColumnHeadersInCopy = true;
             this.fastObjectListView1.Location = new System.Drawing.Point(3, 137);
             this.fastObjectListView1.Name = "fastObjectListView1";
-            this.fastObjectListView1.SelectColumnsOnRightClickBehaviour = Welbelix.ObjectListView.ColumnSelectBehaviour.Submenu;
+            this.fastObjectListView1.SelectColumnsOnRightClickBehaviour = BrightIdeasSoftware.ObjectListView.ColumnSelectBehaviour.Submenu;
             this.fastObjectListView1.ShowGroups = false;
             this.fastObjectListView1.ShowImagesOnSubItems = true;
             this.fastObjectListView1.Size = new System.Drawing.Size(581, 117);
@@ -392,14 +392,14 @@ namespace ElroVel
 
         }
 
-        private Welbelix.FastObjectListView objectListView1;
-        private Welbelix.OLVColumn FilePath;
-        private Welbelix.OLVColumn olvColumn2;
-        private Welbelix.OLVColumn olvColumn1;
-        private Welbelix.FastObjectListView fastObjectListView1;
-        private Welbelix.OLVColumn olvColumn3;
-        private Welbelix.OLVColumn olvColumn4;
-        private Welbelix.OLVColumn olvColumn5;
+        private BrightIdeasSoftware.FastObjectListView objectListView1;
+        private BrightIdeasSoftware.OLVColumn FilePath;
+        private BrightIdeasSoftware.OLVColumn olvColumn2;
+        private BrightIdeasSoftware.OLVColumn olvColumn1;
+        private BrightIdeasSoftware.FastObjectListView fastObjectListView1;
+        private BrightIdeasSoftware.OLVColumn olvColumn3;
+        private BrightIdeasSoftware.OLVColumn olvColumn4;
+        private BrightIdeasSoftware.OLVColumn olvColumn5;
         private System.Windows.Forms.Button buttonCancel;
         private System.Windows.Forms.Button buttonMigration;
         private System.Windows.Forms.Label toolStripStatusL1;

@@ -4,7 +4,7 @@ using Aspose.Email.Mapi;
 using Aspose.Email.Storage.Pst;
 using Microsoft.Exchange.WebServices.Data;
 using Microsoft.Identity.Client;
-using Welbelix;
+using BrightIdeasSoftware;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

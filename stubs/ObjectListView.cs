@@ -1,6 +1,6 @@
 // Stand-in for the ObjectListView control (not served here): a ListView in virtual mode whose
 // cells show the row object's member named by each column's AspectName. Only the members that
-// the windows use are here. Both names that the designers use, Welbelix and Paravit, are served.
+// the windows use are here.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,7 +9,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 
-namespace Welbelix
+namespace BrightIdeasSoftware
 {
     public class ObjectListView : ListView, ISupportInitialize
     {
@@ -90,20 +90,5 @@ namespace Welbelix
     {
         public string AspectName { get; set; }
         public bool FillsFreeSpace { get; set; }
-    }
-}
-
-namespace Paravit
-{
-    public class ObjectListView : Welbelix.ObjectListView
-    {
-    }
-
-    public class FastObjectListView : Welbelix.FastObjectListView
-    {
-    }
-
-    public class OLVColumn : Welbelix.OLVColumn
-    {
     }
 }
