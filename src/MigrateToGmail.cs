@@ -459,7 +459,6 @@ namespace ElroVel
                                                                                 Console.WriteLine(e.Message);
                                                                             }
                                                                             int pb = 0;
-                                                                            int c = 0;
 
 
                                                                             foreach (string fl in fileArray)
@@ -470,7 +469,6 @@ namespace ElroVel
                                                                                 // saved_message_count counts only the messages
                                                                                 // actually appended.
                                                                                 int i = ++pb;
-                                                                                c = c + 1;
                                                                                 // The demo limit applies per folder: at most 30
                                                                                 // messages from each folder, not 30 in total.
                                                                                 if (SoftwareAs == "Demo")
@@ -504,7 +502,7 @@ namespace ElroVel
                                                                                                             progressBar1.Value = i;
                                                                                                             if (message.Subject != null)
                                                                                                             {
-                                                                                                                toolStripStatusL1.Text = "Saving Message " + i.ToString() + "/" + counter.ToString() + ": ( " + message.Subject.ToString() + " )";
+                                                                                                                toolStripStatusL1.Text = "Saving Message " + i.ToString() + "/" + counter.ToString() + ": ( " + message.Subject + " )";
                                                                                                                 if (tempLog != null)
                                                                                                                 {
                                                                                                                     fastObjectListView1.RefreshObject(tempLog);
@@ -516,7 +514,7 @@ namespace ElroVel
                                                                                                     {
                                                                                                         if (message.Subject != null)
                                                                                                         {
-                                                                                                            toolStripStatusL1.Text = "Saving Message " + i.ToString() + "/" + counter.ToString() + ": ( " + message.Subject.ToString() + " )";
+                                                                                                            toolStripStatusL1.Text = "Saving Message " + i.ToString() + "/" + counter.ToString() + ": ( " + message.Subject + " )";
                                                                                                             if (tempLog != null)
                                                                                                             {
                                                                                                                 fastObjectListView1.RefreshObject(tempLog);

@@ -231,8 +231,8 @@ namespace ElroVel
                 {
                     // Text is the first column (FilePath) and SubItems[1] is the second (Mailbox),
                     // as the columns are laid out in the designer.
-                    string filePathsource = objectListView1.SelectedItem.Text.ToString();
-                    string UserMailboxText = objectListView1.SelectedItem.SubItems[1].Text.ToString();
+                    string filePathsource = objectListView1.SelectedItem.Text;
+                    string UserMailboxText = objectListView1.SelectedItem.SubItems[1].Text;
                     if (filePathsource != "")
                     {
                         // The null check on szFrmMapping prevents a second mapping dialog.
@@ -549,12 +549,10 @@ namespace ElroVel
                                                                         CurrentFolder = InitFolderPathID(destPath, "");
                                                                     }
                                                                     int i = 0;
-                                                                    int linecount = 0;
                                                                     foreach (var f in arrFiles)
                                                                     {
 
                                                                         i++;
-                                                                        linecount++;
                                                                         // i is incremented before this test, so the 31st
                                                                         // file breaks out and at most 30 messages per folder
                                                                         // are processed in the demo edition. The test comes
@@ -579,8 +577,7 @@ namespace ElroVel
                                                                                     EmlLoadOptions emlLoadOptions = new EmlLoadOptions();
                                                                                     emlLoadOptions.PrefferedTextEncoding = Encoding.UTF8;
 
-                                                                                    EmlLoadOptions loadEmlOptions = emlLoadOptions;
-                                                                                    MailMessage msg = MailMessage.Load(f, loadEmlOptions);
+                                                                                    MailMessage msg = MailMessage.Load(f, emlLoadOptions);
                                                                                     if (msg != null)
                                                                                     {
                                                                                         // The parsed message is converted to MAPI so that
@@ -602,7 +599,7 @@ namespace ElroVel
                                                                                             progressBar1.Value = i;
                                                                                             if (message.Subject != null)
                                                                                             {
-                                                                                                string sTotal = "Saving Message " + i.ToString() + "/" + counter.ToString() + ": ( " + message.Subject.ToString() + " )";
+                                                                                                string sTotal = "Saving Message " + i.ToString() + "/" + counter.ToString() + ": ( " + message.Subject + " )";
                                                                                                 ReportingMessage(sTotal,i);
                                                                                                 if(tempLog != null)
                                                                                                 {
@@ -615,7 +612,7 @@ namespace ElroVel
                                                                                             {
                                                                                                 if (message.Subject != null)
                                                                                                 {
-                                                                                                    string sTotal = "Saving Message " + i.ToString() + "/" + counter.ToString() + ": ( " + message.Subject.ToString() + " )";
+                                                                                                    string sTotal = "Saving Message " + i.ToString() + "/" + counter.ToString() + ": ( " + message.Subject + " )";
                                                                                                     ReportingMessage(sTotal,i);
                                                                                                     if (tempLog != null)
                                                                                                     {
@@ -751,7 +748,7 @@ namespace ElroVel
                 }
                 Folder rootfolder = null;
           
-                FolderId ParentFolderID = null; ;
+                FolderId ParentFolderID = null;
                     
                 // When a mailbox address is set, folder IDs are built against that mailbox instead
                 // of binding the signed-in account's own root.
