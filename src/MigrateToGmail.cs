@@ -98,15 +98,15 @@ namespace ElroVel
                             {
                                 try
                                 {
-                                    string fnaem = "";
-                                    // A mailbox without '@' leaves fnaem empty, so it matches only
+                                    string mbname = "";
+                                    // A mailbox without '@' leaves mbname empty, so it matches only
                                     // a source whose name part is empty.
                                     string[] ary1 = mb.Split('@');
                                     if (ary1.Count() > 1)
                                     {
-                                        fnaem = ary1[0];
+                                        mbname = ary1[0];
                                     }
-                                    if (sfname.ToLower() == fnaem.ToLower())
+                                    if (sfname.ToLower() == mbname.ToLower())
                                     {
                                         fnd = true;
                                         lst.Mailbox = mb;

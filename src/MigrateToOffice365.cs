@@ -91,29 +91,29 @@ namespace ElroVel
                             // throws still shows "Pending".
                             s.Status = "Pending";
                             bool found = false;
-                            string dest = s.FileName;
+                            string fileName = s.FileName;
                             // The part before '@' of the file name is compared with the part
                             // before '@' of each mailbox, ignoring case. For example, "name@x"
                             // matches "Name@y". A file name without '@' is compared whole.
-                            string[] tempDest = dest.Split('@');
-                            if (tempDest.Count() > 1)
+                            string[] fileNameParts = fileName.Split('@');
+                            if (fileNameParts.Count() > 1)
                             {
-                                dest = tempDest[0];
+                                fileName = fileNameParts[0];
                             }
                             foreach (string mailbox in MailBoxList)
                             {
 
                                 try
                                 {
-                                    string source = "";
-                                    // A mailbox without '@' leaves source empty, so it can only
+                                    string mailboxName = "";
+                                    // A mailbox without '@' leaves mailboxName empty, so it can only
                                     // match an empty file name.
-                                    string[] tempSource = mailbox.Split('@');
-                                    if (tempSource.Count() > 1)
+                                    string[] mailboxParts = mailbox.Split('@');
+                                    if (mailboxParts.Count() > 1)
                                     {
-                                        source = tempSource[0];
+                                        mailboxName = mailboxParts[0];
                                     }
-                                    if (dest.ToLower() == source.ToLower())
+                                    if (fileName.ToLower() == mailboxName.ToLower())
                                     {
                                         // The first matching mailbox wins. When nothing matches,
                                         // the source falls back to defaultusername.
@@ -1174,7 +1174,7 @@ namespace ElroVel
                         {
                             entry1.PostalCode = homePCode;
                         }
-                        string homJobtitle = mContact.PhysicalAddresses.HomeAddress.PostOfficeBox;
+                        string homepostoffice = mContact.PhysicalAddresses.HomeAddress.PostOfficeBox;
                         string homestate = mContact.PhysicalAddresses.HomeAddress.StateOrProvince;
                         if (!string.IsNullOrEmpty(homestate))
                         {
@@ -1243,11 +1243,11 @@ namespace ElroVel
                         {
                             entry2.PostalCode = OPostCode;
                         }
-                        string Ojobtitle = mContact.PhysicalAddresses.OtherAddress.PostOfficeBox;
-                        string Workstate1 = mContact.PhysicalAddresses.OtherAddress.StateOrProvince;
-                        if (!string.IsNullOrEmpty(Workstate1))
+                        string otherpostoffice = mContact.PhysicalAddresses.OtherAddress.PostOfficeBox;
+                        string Otherstate = mContact.PhysicalAddresses.OtherAddress.StateOrProvince;
+                        if (!string.IsNullOrEmpty(Otherstate))
                         {
-                            entry2.State = Workstate1;
+                            entry2.State = Otherstate;
                         }
 
                         string OtherStreet = mContact.PhysicalAddresses.OtherAddress.Street;
